@@ -267,7 +267,7 @@ namespace UnityEngine
 		{
 			Input.fire = tap;
 			tap = false;
-			var all = scene.ToList().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+			var all = scene.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
 			foreach (var b in all)
 				if (!b.started && b.gameObject.live)
 				{
