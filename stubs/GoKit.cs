@@ -25,17 +25,18 @@ public class GoTweenConfig
 	internal GoEaseType easeType;
 	internal Action<AbstractGoTween> complete;
 
-	GoTweenConfig add(string name, Vector3 v, bool relative, int shakeEvery = 0) => add(name, new[] { v.x, v.y, v.z }, relative, shakeEvery);
-	GoTweenConfig add(string name, float[] value, bool relative, int shakeEvery = 0)
+	/// <summary>The components of a Vector3 or a Color.</summary>
+	internal static float[] floats(object v) => v is Color c ? new[] { c.r, c.g, c.b, c.a } : new[] { ((Vector3)v).x, ((Vector3)v).y, ((Vector3)v).z };
+	GoTweenConfig add(string name, object value, bool relative, int shakeEvery = 0)
 	{
-		properties.Add(new Property { name = name, value = value, relative = relative, shakeEvery = shakeEvery });
+		properties.Add(new Property { name = name, value = floats(value), relative = relative, shakeEvery = shakeEvery });
 		return this;
 	}
 	public GoTweenConfig position(Vector3 end, bool isRelative = false) => add("position", end, isRelative);
 	public GoTweenConfig localPosition(Vector3 end, bool isRelative = false) => add("localPosition", end, isRelative);
 	public GoTweenConfig scale(float end) => add("localScale", new Vector3(end, end, end), false);
 	public GoTweenConfig localRotation(Vector3 eulers, bool isRelative = false) => add("localEulerAngles", eulers, isRelative);
-	public GoTweenConfig colorProp(string propertyName, Color end, bool isRelative = false) => add(propertyName, new[] { end.r, end.g, end.b, end.a }, isRelative);
+	public GoTweenConfig colorProp(string propertyName, Color end, bool isRelative = false) => add(propertyName, end, isRelative);
 	/// <summary>Every frameMod frames the position is its start plus a random offset within ±magnitude, shrinking to nothing.</summary>
 	public GoTweenConfig shake(Vector3 magnitude, GoShakeType shakeType, int frameMod, bool useLocalProperties) =>
 		add(useLocalProperties ? "localPosition" : "position", magnitude, false, frameMod);
@@ -96,8 +97,7 @@ public class GoTween : AbstractGoTween
 		if (t < 0) return;
 		foreach (var p in config.properties.Where(p => p.start == null))
 		{
-			var v = target.GetType().GetProperty(p.name).GetValue(target);
-			p.start = v is Color c ? new[] { c.r, c.g, c.b, c.a } : new[] { ((Vector3)v).x, ((Vector3)v).y, ((Vector3)v).z };
+			p.start = GoTweenConfig.floats(target.GetType().GetProperty(p.name).GetValue(target));
 			p.end = p.shakeEvery > 0 ? p.start : p.relative ? p.start.Select((s, i) => s + p.value[i]).ToArray() : p.value;
 		}
 		var iteration = (int)(t / duration);
