@@ -64,11 +64,12 @@ public class bird : MonoBehaviour {
 
     void OnTriggerEnter(Collider other)
     {
-        // Cross triggers score. Any other trigger is a pipe, and it only causes loss of control
-        // while playing.
+        // Cross triggers score while playing. Any other trigger is a pipe, and it only causes loss
+        // of control while playing.
         if (other.name.Contains("cross"))
         {
-            main.scoreboard._score++;
+            if (main.当前状态 == Main.状态.游戏中)
+                main.scoreboard._score++;
         }
         else
         {

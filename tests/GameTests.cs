@@ -174,7 +174,7 @@ public class GameTests
 		Assert.NotEqual(camera, Camera.main.transform.position);
 		Assert.Equal(speed - 18 / 60f, main.bird.rigidbody.velocity.y, 3);
 		RunTo(Main.状态.死亡3);
-		Assert.Equal(1, vibrations);
+		Assert.Equal((1, 0), (vibrations, main.scoreboard._score));
 	}
 
 	[Fact]
