@@ -1,4 +1,4 @@
-// One test a job (J1–J10) through the example's scene and player loop, then the rules they rest on.
+// One test a job through the example's scene and player loop, then the rules they rest on.
 using System;
 using System.IO;
 using System.Linq;
@@ -46,7 +46,7 @@ public class GameTests
 	void RunTo(Main.状态 wanted) => Run(3000, () => state == wanted);
 
 	[Fact]
-	public void J1_ReadyScreenDropsTheTitleInThenBlinksTheHint()
+	public void ReadyScreenDropsTheTitleInThenBlinksTheHint()
 	{
 		File.WriteAllText("PlayerPrefs.txt", "best=7");
 		main = Scene.Build();
@@ -69,7 +69,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J2_TapStartsTheGameOnlyOnceTheTitleHasLanded()
+	public void TapStartsTheGameOnlyOnceTheTitleHasLanded()
 	{
 		Run(10);
 		Scene.Tap(144, 256);
@@ -83,7 +83,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J3_GravityPullsATapLiftsAndTheBirdTilts()
+	public void GravityPullsATapLiftsAndTheBirdTilts()
 	{
 		StartGame();
 		Run(10);
@@ -107,7 +107,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J4_TheRoadLeapfrogsAndPlacesTwoPipePairs()
+	public void TheRoadLeapfrogsAndPlacesTwoPipePairs()
 	{
 		StartGame();
 		Fly(0, () => Scene.Gap(main) != null);
@@ -135,7 +135,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J5_FlyingThroughAGapScoresAndPopsTheBoard()
+	public void FlyingThroughAGapScoresAndPopsTheBoard()
 	{
 		StartGame();
 		Fly(0, () => main.scoreboard._score > 0);
@@ -160,7 +160,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J6_APipeTakesControlAwayAndTheGroundEndsTheRound()
+	public void APipeTakesControlAwayAndTheGroundEndsTheRound()
 	{
 		StartGame();
 		main.bird.transform.position = new Vector3(-0.5f, 2.8f);
@@ -178,7 +178,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J7_ResultsSaveTheBestAndRevealThePanelBeforeAcceptingTaps()
+	public void ResultsSaveTheBestAndRevealThePanelBeforeAcceptingTaps()
 	{
 		StartGame();
 		Fly(0, () => main.scoreboard._score > 0);
@@ -212,7 +212,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J8_TheResultsShowTheMedalOfTheScore()
+	public void TheResultsShowTheMedalOfTheScore()
 	{
 		StartGame();
 		main.scoreboard._score = 20;
@@ -235,7 +235,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J9_OnlyThePlayButtonRestarts()
+	public void OnlyThePlayButtonRestarts()
 	{
 		StartGame();
 		RunTo(Main.状态.得分界面);
@@ -251,7 +251,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J10_TheBackgroundCoversTheView()
+	public void TheBackgroundCoversTheView()
 	{
 		Run(1);
 		var scale = UnityEngine.Object.FindObjectOfType<FitScreen>().transform.localScale;
