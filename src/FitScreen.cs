@@ -17,7 +17,6 @@ public class FitScreen : MonoBehaviour {
 		var c = Camera.main;
 		Vector3 leftdown = c.ScreenToWorldPoint(new Vector3(0,0,distance));
 		Vector3 leftup = c.ScreenToWorldPoint(new Vector3(0,c.pixelHeight,distance));
-		Vector3 rightup = c.ScreenToWorldPoint(new Vector3(c.pixelWidth,c.pixelHeight,distance));	
 		Vector3  rightdown = c.ScreenToWorldPoint(new Vector3(c.pixelWidth,0,distance));		
 		// Scale is world span divided by sprite size, e.g. a 10-unit-wide view over a 2-unit
 		// sprite gives x scale 5.
