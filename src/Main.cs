@@ -63,8 +63,7 @@ public class Main : MonoBehaviour {
 				return 最高转角;
 			else
 			{
-				float rot = ((最高转角 - 最低转角)  * (-最低速 + fallingspd) / (最高速 + -最低速) + 最低转角);
-				return rot;
+				return (最高转角 - 最低转角)  * (-最低速 + fallingspd) / (最高速 + -最低速) + 最低转角;
 			}
 		}
 	}
